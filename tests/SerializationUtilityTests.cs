@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using Xunit;
+using S = SerializationUtility.SerializationUtility;
+
+public class Item
+{
+	public int Id;
+	public string Name;
+}
+
+public class SerializationUtilityTests
+{
+	[Fact]
+	public void StringRoundTripWritesNoNamespaces()
+	{
+		string xml = S.Obj2XmlStr(new Item { Id = 7, Name = "Ada" });
+		Assert.DoesNotContain("xmlns", xml);
+		Item back = S.XmlStr2Obj<Item>(xml);
+		Assert.Equal(7, back.Id);
+		Assert.Equal("Ada", back.Name);
+		Assert.Equal("", S.Obj2XmlStr(null));
+	}
+
+	[Fact]
+	public void StringToObjectGivesDefaultForNullAndNewForEmpty()
+	{
+		Assert.Null(S.XmlStr2Obj<Item>(null));
+		Item item = S.XmlStr2Obj<Item>("");
+		Assert.NotNull(item);
+		Assert.Equal(0, item.Id);
+	}
+
+	[Fact]
+	public void FileRoundTripIsUtf8IndentedTwoSpaces()
+	{
+		string path = Path.GetTempFileName();
+		Assert.True(S.Obj2XmlFile(new Item { Id = 7, Name = "Ada" }, path));
+		string text = File.ReadAllText(path);
+		Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?>", text);
+		Assert.Contains("\n  <Id>7</Id>", text);
+		Item back = S.XmlFile2Obj<Item>(path);
+		Assert.Equal(7, back.Id);
+		Assert.Equal("Ada", back.Name);
+		File.Delete(path);
+	}
+
+	[Fact]
+	public void FileCallsGiveFalseOrDefaultForNullAndMissing()
+	{
+		string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+		Assert.False(S.Obj2XmlFile(null, path));
+		Assert.False(File.Exists(path));
+		Assert.Null(S.XmlFile2Obj<Item>(path));
+		Assert.Null(S.XmlFile2Obj<Item>(null));
+	}
+}
