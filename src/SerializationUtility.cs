@@ -14,7 +14,7 @@ namespace SerializationUtility
 		{
 			if(obj==null)
 				return string.Empty;
-			XmlSerializer x = SerializerCache.GetSerializer(obj.GetType());
+			XmlSerializer x = new XmlSerializer(obj.GetType(), nameSpace);
 			
 			StringBuilder builder = new StringBuilder();
 			StringWriter writer = new StringWriter(builder, CultureInfo.InvariantCulture);

@@ -32,6 +32,14 @@ public class SerializationUtilityTests
 	}
 
 	[Fact]
+	public void NameSpaceIsWrittenAsDefaultNamespace()
+	{
+		string xml = S.Obj2XmlStr(new Item { Id = 7 }, "urn:shop");
+		Assert.Contains("<Item xmlns=\"urn:shop\">", xml);
+		Assert.Equal("", S.Obj2XmlStr(null, "urn:shop"));
+	}
+
+	[Fact]
 	public void FileRoundTripIsUtf8IndentedTwoSpaces()
 	{
 		string path = Path.GetTempFileName();
