@@ -91,13 +91,11 @@ namespace SerializationUtility
 			// store only one serializer; later callers get the cached instance.
 			lock(hash)
 			{
-				// Keyed by FullName, so two types with the same full name from different
-				// assemblies share whichever serializer was stored first.
-				serializer = hash[type.FullName] as XmlSerializer;
+				serializer = hash[type] as XmlSerializer;
 				if(serializer == null)
 				{
 					serializer = new XmlSerializer(type);
-					hash[type.FullName] = serializer;
+					hash[type] = serializer;
 				}
 			}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Loader;
 using Xunit;
 using S = SerializationUtility.SerializationUtility;
 
@@ -61,5 +62,15 @@ public class SerializationUtilityTests
 		Assert.False(File.Exists(path));
 		Assert.Null(S.XmlFile2Obj<Item>(path));
 		Assert.Null(S.XmlFile2Obj<Item>(null));
+	}
+
+	[Fact]
+	public void TypesOfTheSameFullNameGetTheirOwnSerializer()
+	{
+		Type twinType = new AssemblyLoadContext("twin").LoadFromAssemblyPath(typeof(Item).Assembly.Location).GetType("Item");
+		object twin = Activator.CreateInstance(twinType);
+		twinType.GetField("Id").SetValue(twin, 2);
+		Assert.Contains("<Id>1</Id>", S.Obj2XmlStr(new Item { Id = 1 }));
+		Assert.Contains("<Id>2</Id>", S.Obj2XmlStr(twin));
 	}
 }
