@@ -73,8 +73,14 @@ namespace SerializationUtility
 			XmlTextWriter writer = new XmlTextWriter(path, Encoding.UTF8); 
 			writer.Formatting = Formatting.Indented; 
 			writer.Indentation = 2;
-			x.Serialize(writer, obj); 
-			writer.Close(); 
+			try
+			{
+				x.Serialize(writer, obj); 
+			}
+			finally
+			{
+				writer.Close(); 
+			}
 			return true;
 		}
 

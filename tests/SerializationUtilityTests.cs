@@ -51,6 +51,8 @@ public class SerializationUtilityTests
 		Item back = S.XmlFile2Obj<Item>(path);
 		Assert.Equal(7, back.Id);
 		Assert.Equal("Ada", back.Name);
+		Assert.Throws<InvalidOperationException>(() => S.Obj2XmlFile(new object[] { new Uri("urn:x") }, path));
+		File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		File.Delete(path);
 	}
 
