@@ -69,7 +69,7 @@ namespace SerializationUtility
 			if(obj==null)
 				return false;
 			XmlSerializer x = SerializerCache.GetSerializer(obj.GetType());
-			// Without formatting settings the file is UTF-8, indented two spaces per level.
+			// With these settings the file is UTF-8, indented two spaces per level.
 			XmlTextWriter writer = new XmlTextWriter(path, Encoding.UTF8); 
 			writer.Formatting = Formatting.Indented; 
 			writer.Indentation = 2;
